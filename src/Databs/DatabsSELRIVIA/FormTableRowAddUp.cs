@@ -7,10 +7,8 @@ using System.Data.SqlClient;
 using System.Drawing;
 
 using SlimControls;
-using SlimInterface;
 using SlimGrid;
 using SlimStrings;
-using SlimMath;
 using SlimWinForms;
 
 namespace SlimDbFunc

@@ -1,0 +1,10 @@
+namespace SlimStrings
+{
+    public class ClassStringFunc
+    {
+        public string GetStringFromChar(string MyString, string MyChar)
+        {
+            return MyString.Substring(MyString.IndexOf(MyChar) + 1);
+        }
+    }
+}
