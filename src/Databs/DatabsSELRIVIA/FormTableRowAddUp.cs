@@ -365,7 +365,14 @@ namespace SlimDbFunc
             }
             else if (MyAction == "Up")
             {
-                CDB.UpdateFieldsFromContainer(groupBox1, ConStr, MyTable, true, "where " + KeyField + "=" + KeyValue + "", "Update");
+                string condStr = "where (" + KeyField + "=" + KeyValue + ")";
+
+                if (MainCode != -1)
+                {
+                    condStr = condStr + " And (" + MainCodeField + "=" + MainCode + ")";
+                }
+
+                CDB.UpdateFieldsFromContainer(groupBox1, ConStr, MyTable, true, condStr, "Update");
             }
 
             this.DestKeyVal = KeyValue;
