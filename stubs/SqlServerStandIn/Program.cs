@@ -52,7 +52,7 @@ void Serve(TcpClient client)
                 Done(reply, 0, 0);
             }
             else if (type == 0x01)   // SQL batch: skip ALL_HEADERS
-                lock (db) RunBatch(reply, Encoding.Unicode.GetString(message, BitConverter.ToInt32(message, 0), message.Length - BitConverter.ToInt32(message, 0)));
+                lock (db) RunBatch(reply, Encoding.Unicode.GetString(message.AsSpan(BitConverter.ToInt32(message, 0))));
             else if (type == 0x06)   // attention
                 Done(reply, 0x20, 0);
             else continue;
@@ -103,8 +103,9 @@ void RunBatch(BinaryWriter reply, string sql)
     var results = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
     try
     {
-        Exec("delete from INFORMATION_SCHEMA.COLUMNS; insert into INFORMATION_SCHEMA.COLUMNS select m.name, p.name, p.dflt_value "
-            + "from sqlite_master m join pragma_table_info(m.name) p where m.type = 'table'");
+        if (sql.Contains("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase))
+            Exec("delete from INFORMATION_SCHEMA.COLUMNS; insert into INFORMATION_SCHEMA.COLUMNS select m.name, p.name, p.dflt_value "
+                + "from sqlite_master m join pragma_table_info(m.name) p where m.type = 'table'");
         using var cmd = db.CreateCommand();
         cmd.CommandText = sql;
         using var reader = cmd.ExecuteReader();

@@ -4,10 +4,14 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Windows.Forms;
 
+using SlimStrings;
+
 namespace SlimDbFunc
 {
     public class ClassDB
     {
+        ClassStringFunc CSF = new ClassStringFunc();
+
         DataTable GetDataTable(string conStr, string selectStr)
         {
             DataTable DT = new DataTable();
@@ -21,7 +25,7 @@ namespace SlimDbFunc
         {
             string tag = ctrl.Tag as string;
             if (tag == null || !tag.StartsWith(table + ",", StringComparison.OrdinalIgnoreCase)) return null;
-            return tag.Substring(table.Length + 1);
+            return CSF.GetStringFromChar(tag, @",");
         }
 
         void SetControlValue(Control ctrl, object value)
