@@ -6,7 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 
-namespace DatabsSELRIVIA.Tests
+namespace SlimDbFunc.Tests
 {
     // Starts the SQL Server stand-in on a free port with a fresh database file, and ends it after the tests.
     public class StandInFixture : IDisposable

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using SlimDbFunc;
 using Xunit;
 
-namespace DatabsSELRIVIA.Tests
+namespace SlimDbFunc.Tests
 {
     // The rules under the dialog's jobs, where a fault could hide in ClassDB.
     [Collection("StandIn")]

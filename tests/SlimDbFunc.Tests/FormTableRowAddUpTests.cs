@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using SlimDbFunc;
 using Xunit;
 
-namespace DatabsSELRIVIA.Tests
+namespace SlimDbFunc.Tests
 {
     [CollectionDefinition("StandIn")]
     public class StandInCollection : ICollectionFixture<StandInFixture> { }
