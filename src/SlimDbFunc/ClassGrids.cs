@@ -3,11 +3,11 @@ namespace SlimGrid
     public class ClassGrids
     {
         string Lang, LogoText, LogoOption;
-        byte[] LogoImageDate;
+        byte[] LogoImageData;
 
-        public ClassGrids(string Lang, string logotext, byte[] logoimagedate, string logooption)
+        public ClassGrids(string Lang, string logotext, byte[] logoimagedata, string logooption)
         {
-            this.Lang = Lang; LogoText = logotext; LogoImageDate = logoimagedate; LogoOption = logooption;
+            this.Lang = Lang; LogoText = logotext; LogoImageData = logoimagedata; LogoOption = logooption;
         }
     }
 }

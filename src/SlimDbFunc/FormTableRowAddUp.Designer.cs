@@ -132,7 +132,7 @@ namespace SlimDbFunc
             this.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             this.RightToLeftLayout = true;
             this.Text = "FormKindAddUp";
-            this.Load += new System.EventHandler(this.FormKindAddUp_Load);
+            this.Load += new System.EventHandler(this.FormTableRowAddUp_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.panel1.ResumeLayout(false);

@@ -38,7 +38,7 @@ namespace SlimDbFunc
         public int DestKeyVal { get; set; }
         #endregion
 
-        public FormTableRowAddUp(string Lang, string logotext, byte[] logoimagedate, string logooption, string constr,
+        public FormTableRowAddUp(string Lang, string logotext, byte[] logoimagedata, string logooption, string constr,
            string table,string selectStr, string keyfield, int keyval, string action, string kindname)
         {
             InitializeComponent();            
@@ -49,7 +49,7 @@ namespace SlimDbFunc
             labelKindName.Text = kindname;
             this.Text = "הוספה/עדכון " + kindname;
             CreateFieldsControlsFromTable(MyTable, groupBox1);
-            CG=new ClassGrids(Lang, logotext, logoimagedate, logooption);
+            CG=new ClassGrids(Lang, logotext, logoimagedata, logooption);
         }
 
         void initForm()
@@ -157,7 +157,7 @@ namespace SlimDbFunc
                                 combo[i].SelectedIndexChanged += new EventHandler(cmbboxColor_SelectedIndexChanged);
 
                                 LabelColorDisplay = new Label();
-                                LabelColorDisplay.Name="lblColorDiaplay_"+RecName;
+                                LabelColorDisplay.Name="lblColorDisplay_"+RecName;
                                 LabelColorDisplay.Width=combo[i].Width;
                                 LabelColorDisplay.Height=10;
                                 LabelColorDisplay.Visible=true;
@@ -277,8 +277,8 @@ namespace SlimDbFunc
                     if (txbField.Tag != null)
                     {
                         string fulltag = txbField.Tag.ToString();
-                        string fieldvalue = CSF.GetStringFromChar(fulltag, @",");
-                        if (fieldvalue.ToUpper() == KeyField.ToUpper())
+                        string fieldname = CSF.GetStringFromChar(fulltag, @",");
+                        if (fieldname.ToUpper() == KeyField.ToUpper())
                         {
                             if (MyAction == "Add")
                             {
@@ -312,8 +312,8 @@ namespace SlimDbFunc
                     if (txbField.Tag != null)
                     {
                         string fulltag = txbField.Tag.ToString();
-                        string fieldvalue = CSF.GetStringFromChar(fulltag, @",");
-                        if (fieldvalue.ToUpper() == KeyField.ToUpper())
+                        string fieldname = CSF.GetStringFromChar(fulltag, @",");
+                        if (fieldname.ToUpper() == KeyField.ToUpper())
                         {
                             if (MyAction == "Add")
                             {
@@ -378,7 +378,7 @@ namespace SlimDbFunc
             this.DestKeyVal = KeyValue;
             this.DialogResult = DialogResult.OK;
         }
-        private void FormKindAddUp_Load(object sender, EventArgs e)
+        private void FormTableRowAddUp_Load(object sender, EventArgs e)
         {
             initForm();
         }

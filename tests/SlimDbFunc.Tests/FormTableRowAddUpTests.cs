@@ -160,7 +160,7 @@ namespace SlimDbFunc.Tests
                 ComboBox combo = (ComboBox)find("combo_color_Color");
                 Assert.Equal("White", combo.Text);
                 combo.SelectedItem = "Gold";
-                Assert.Equal(Color.Gold.ToArgb(), find("lblColorDiaplay_Color").BackColor.ToArgb());
+                Assert.Equal(Color.Gold.ToArgb(), find("lblColorDisplay_Color").BackColor.ToArgb());
                 Click(find, "button1");
             });
 
