@@ -166,7 +166,7 @@ namespace SlimDbFunc
 
                         case "System.Int16":
                         case "System.Int32":
-                        case "System.Int164":
+                        case "System.Int64":
                             ctrl[i] = new TextBox();   //TextBox
                             ctrl[i].Name = "txtbox_" + RecName;
                             TextBox txtboxNo = (TextBox)ctrl[i];
