@@ -128,7 +128,6 @@ namespace SlimDbFunc
                     MyContainer.Controls.Add(lbl[i]);
 
                     RecType = DT.Columns[i].DataType.ToString();
-                    int Recsize = DT.Columns[i].MaxLength;
 
                     switch (RecType)
                     {
@@ -141,7 +140,6 @@ namespace SlimDbFunc
                                 txtboxSt.RightToLeft = RightToLeft.Yes;
                                 txtboxSt.TextAlign = HorizontalAlignment.Left;
                                 txtboxSt.Width = 200;
-                                ctrl[i] = txtboxSt;
                             }
                             else if (RecName == "Color")
                             {
@@ -152,7 +150,6 @@ namespace SlimDbFunc
                                 cmboboxClrs.DrawMode = DrawMode.OwnerDrawFixed;
                                 CWF.FillComboWithColors(cmboboxClrs);
                                 CWF.SelectColorIndexFromName(cmboboxClrs, "White");
-                                combo[i] = cmboboxClrs;
                                 combo[i].DrawItem += new DrawItemEventHandler(cmbboxClr_DrawItem);
                                 combo[i].SelectedIndexChanged += new EventHandler(cmbboxColor_SelectedIndexChanged);
 
@@ -174,7 +171,6 @@ namespace SlimDbFunc
                             txtboxNo.RightToLeft = RightToLeft.No;
                             txtboxNo.TextAlign = HorizontalAlignment.Right;
                             txtboxNo.Width = 60;
-                            ctrl[i] = txtboxNo;
                             break;
 
                         case "System.Double":
@@ -186,7 +182,6 @@ namespace SlimDbFunc
                             txtboxFl.RightToLeft = RightToLeft.No;
                             txtboxFl.TextAlign = HorizontalAlignment.Right;
                             txtboxFl.Width = 90;
-                            ctrl[i] = txtboxFl;
                             break;
 
                         case "System.DateTime":
@@ -197,7 +192,6 @@ namespace SlimDbFunc
                             DTPDate.Value = DateTime.Now;
                             DTPDate.Format = DateTimePickerFormat.Short;
                             DTPDate.Width = 110;
-                            ctrl[i] = DTPDate;
                             break;
 
                         default:
@@ -207,7 +201,6 @@ namespace SlimDbFunc
                             txtboxDe.RightToLeft = RightToLeft.Yes;
                             txtboxDe.TextAlign = HorizontalAlignment.Right;
                             txtboxDe.Width = 100;
-                            ctrl[i] = txtboxDe;
                             break;
                     }
 
